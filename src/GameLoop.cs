@@ -201,8 +201,10 @@ public class GameLoop : MonoBehaviour {
     storageUnitHolder = new GameObject("Storage unit");
     storageUnitHolder.tag = "storageUnit";
     storageUnitHolder.transform.position = new Vector3(storageColumnX, 0, 0);
-    storageGridArray = new GameObject[numberOfSlotsInThisLevel];
-    for (int n = 0; n < numberOfSlotsInThisLevel; n++) {
+    // One entry more than the slots, as MatchableObject needs: an item still in flight when the last
+    // slot fills aims one above it for that frame.
+    storageGridArray = new GameObject[numberOfSlotsInThisLevel + 1];
+    for (int n = 0; n <= numberOfSlotsInThisLevel; n++) {
       GameObject slot = new GameObject("Storage slot " + n);
       slot.tag = "storageUnit";
       slot.AddComponent<BoxCollider>();

@@ -42,11 +42,12 @@ public class VerticalLinesWave : MonoBehaviour {
 			Destroy (this);
 		} else if (!hasExploded) {		//Movement
 
-			// counter2 counts only non-null matchable objects and is 1-based.
+			// counter2 counts every array slot, before the null check, and is 1-based, so an item that
+			// leaves the wave does not move the others into another line.
 			int counter2 = 0;
 			foreach(GameObject thisGameObject in arrThisWave) {
+				counter2++;
 				if (thisGameObject != null && thisGameObject.tag == "matchable") {
-					counter2++;
 					if (counter2 <= numberPerLine[0]){
 						thisGameObject.transform.position += new Vector3 (0, speed * Time.deltaTime, 0);
 					} else if (counter2 >= numberPerLine[0] && counter2 < numberPerLine[0]+numberPerLine[1]) {
