@@ -202,13 +202,15 @@ public class GameLoop : MonoBehaviour {
     storageUnitHolder.tag = "storageUnit";
     storageUnitHolder.transform.position = new Vector3(storageColumnX, 0, 0);
     // One entry more than the slots, as MatchableObject needs: an item still in flight when the last
-    // slot fills aims one above it for that frame.
+    // slot fills aims at the top of the column for that frame.
     storageGridArray = new GameObject[numberOfSlotsInThisLevel + 1];
     for (int n = 0; n <= numberOfSlotsInThisLevel; n++) {
-      GameObject slot = new GameObject("Storage slot " + n);
+      GameObject slot = new GameObject(n < numberOfSlotsInThisLevel ? "Storage slot " + n : "Storage top");
       slot.tag = "storageUnit";
-      slot.AddComponent<BoxCollider>();
-      slot.AddComponent<Drag>().positionNumber = n;
+      if (n < numberOfSlotsInThisLevel) {
+        slot.AddComponent<BoxCollider>();
+        slot.AddComponent<Drag>().positionNumber = n;
+      }
       slot.transform.parent = storageUnitHolder.transform;
       // Slot 0 at the bottom, slot 1 an item height above it, then a cap height for each slot, where
       // Drag expects them.

@@ -208,25 +208,39 @@ public class GameTests {
     Assert.Equal(5.92f - (8 - 5.1f) * 1.5f, top.position.y, 3);
   }
 
-  [Fact]
-  public void aStoredItemPulsesWhileItsSpriteIsOnScreenAndATapOnItsSlotBurstsThem() {
-    click(named("Classic button"));
+  // Matches pairs until a stored item pulses: one of the wave on screen shares its sprite.
+  MatchableObject pulsingStoredItem() {
     MatchableObject pulsing = null;
     for (int wave = 0; wave < 40 && !pulsing; wave++) {
       matchPair();
       Host.Wait(.6f);
       pulsing = game.listOfMatchesMade.Select(m => m.GetComponent<MatchableObject>()).FirstOrDefault(m => m.PossibleSupermatchCount > 0);
     }
+    return pulsing;
+  }
+
+  [Fact]
+  public void aStoredItemPulsesWhileItsSpriteIsOnScreenAndStopsWhenNoneIs() {
+    click(named("Classic button"));
+    MatchableObject pulsing = pulsingStoredItem();
+    Assert.Equal(tagged("matchable").Count(o => spriteOf(o) == spriteOf(pulsing.gameObject)), pulsing.PossibleSupermatchCount);
     Vector3 scale = pulsing.transform.localScale;
     Host.Frame();
     Assert.NotEqual(scale, pulsing.transform.localScale);
+    click(pair()[0]);
+    Assert.Equal(0, pulsing.PossibleSupermatchCount);
+    Assert.Equal(.5f, pulsing.transform.localScale.x);
+  }
+
+  [Fact]
+  public void aTapOnTheSlotOfAPulsingItemBurstsItsMatches() {
+    click(named("Classic button"));
+    MatchableObject pulsing = pulsingStoredItem();
     GameObject[] matches = tagged("matchable").Where(o => spriteOf(o) == spriteOf(pulsing.gameObject)).ToArray();
-    Assert.Equal(matches.Length, pulsing.PossibleSupermatchCount);
     click(game.storageGridArray[pulsing.storedInSlotNo]);
     Assert.All(matches, m => Assert.Equal("superMatched", m.tag));
     Assert.True(named("TEXT OBJECT"));
     Assert.Equal(0, pulsing.PossibleSupermatchCount);
-    Assert.Equal(.5f, pulsing.transform.localScale.x);
   }
 
   [Fact]
