@@ -44,6 +44,12 @@ public class GameTests {
     return clicked;
   }
 
+  void assertBackOnTheStartScreen() {
+    Assert.Equal("StartScreen", game.currentGameState);
+    Assert.Empty(tagged("matchable"));
+    Assert.Equal(3, tagged("startScreenCharacter").Length);
+  }
+
   void playToLevel(int levelNo) {
     while (game.levelNo < levelNo) {
       matchPair();
@@ -170,9 +176,7 @@ public class GameTests {
     Assert.Equal(pair.OrderBy(p => p.name), Host.objects.Where(o => o.name == "Highlight").Select(h => h.transform.parent.gameObject).OrderBy(p => p.name));
     Host.Wait(2.1f);
     Assert.True(game.isDead);
-    Assert.Equal("StartScreen", game.currentGameState);
-    Assert.Empty(tagged("matchable"));
-    Assert.Equal(3, tagged("startScreenCharacter").Length);
+    assertBackOnTheStartScreen();
   }
 
   [Fact]
@@ -275,9 +279,7 @@ public class GameTests {
     click(named("Pause button"));
     click(named("Quit button"));
     Assert.False(game.gamePaused);
-    Assert.Equal("StartScreen", game.currentGameState);
-    Assert.Empty(tagged("matchable"));
-    Assert.Equal(3, tagged("startScreenCharacter").Length);
+    assertBackOnTheStartScreen();
   }
 
   [Fact]
