@@ -307,9 +307,10 @@ public class GameLoop : MonoBehaviour {
     GameObject[] onScreen = GameObject.FindGameObjectsWithTag("matchable");
     foreach (GameObject stored in listOfMatchesMade) {
       MatchableObject storedMatchable = stored.GetComponent<MatchableObject>();
+      Sprite storedSprite = stored.GetComponent<SpriteRenderer>().sprite;
       int count = 0;
       foreach (GameObject go in onScreen) {
-        if (go.GetComponent<SpriteRenderer>().sprite == stored.GetComponent<SpriteRenderer>().sprite) {
+        if (go.GetComponent<SpriteRenderer>().sprite == storedSprite) {
           count++;
         }
       }
