@@ -21,7 +21,7 @@ public class CircularWave : MonoBehaviour {
   private float circleRadius = 2f;
 
   // Use this for initialization
-  void Start() {
+  void Awake() {
   
     GameLoop gameLoopReference = Camera.main.GetComponent<GameLoop>();
   

@@ -36,6 +36,7 @@ public class CloseLaser : MonoBehaviour {
 		if (Time.time > startTime + duration){
 			Debug.Log("KILLING LASER that was " + duration.ToString());
 			lineOne.enabled = false;
+			Destroy(lineOne.material);
 			Destroy(gameObject);
 		}
 	}

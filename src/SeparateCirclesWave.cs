@@ -25,7 +25,7 @@ public class SeparateCirclesWave : MonoBehaviour {
 	private float circleRadius = 2.35f;
 
 
-	void Start () {
+	void Awake () {
 
 		hasExploded = false;
 		//Adjust speed by level number

@@ -19,7 +19,7 @@ public class SpiralWave : MonoBehaviour {
 	private float circleRadius = 2f;
 
 
-	void Start () {
+	void Awake () {
 		hasExploded = false;
 		Debug.Log ("SPIRAL LEVEL");
 		//Adjust speed by level number

@@ -25,7 +25,7 @@ public class VerticalLinesWave : MonoBehaviour {
 	private Vector3 center5 = new Vector3 (-5f, 0, 0);
 	private Vector3 center6 = new Vector3 (5f, 0, 0);
 
-	void Start () {
+	void Awake () {
 		hasExploded = false;
 		explodeTimer = 0;
 

@@ -41,6 +41,7 @@ namespace UnityEngine {
       Component component = (Component)System.Activator.CreateInstance(componentType, true);
       component.gameObject = this;
       components.Add(component);
+      Host.send(component, "Awake");
       Host.send(component, "OnEnable");
       return component;
     }
