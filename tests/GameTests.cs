@@ -212,21 +212,21 @@ public class GameTests {
     Assert.Equal(5.92f - (8 - 5.1f) * 1.5f, top.position.y, 3);
   }
 
-  // Matches pairs until a stored item pulses: one of the wave on screen shares its sprite.
-  MatchableObject pulsingStoredItem() {
-    MatchableObject pulsing = null;
-    for (int wave = 0; wave < 40 && !pulsing; wave++) {
+  // Matches pairs until a stored item's count of on-screen items that share its sprite passes the test.
+  MatchableObject storedItemWhere(System.Func<int, bool> possibleSupermatches) {
+    MatchableObject stored = null;
+    for (int wave = 0; wave < 40 && !stored; wave++) {
       matchPair();
       Host.Wait(.6f);
-      pulsing = game.listOfMatchesMade.Select(m => m.GetComponent<MatchableObject>()).FirstOrDefault(m => m.PossibleSupermatchCount > 0);
+      stored = game.listOfMatchesMade.Select(m => m.GetComponent<MatchableObject>()).FirstOrDefault(m => possibleSupermatches(m.PossibleSupermatchCount));
     }
-    return pulsing;
+    return stored;
   }
 
   [Fact]
   public void aStoredItemPulsesWhileItsSpriteIsOnScreenAndStopsWhenNoneIs() {
     click(named("Classic button"));
-    MatchableObject pulsing = pulsingStoredItem();
+    MatchableObject pulsing = storedItemWhere(count => count > 0);
     Assert.Equal(tagged("matchable").Count(o => spriteOf(o) == spriteOf(pulsing.gameObject)), pulsing.PossibleSupermatchCount);
     Vector3 scale = pulsing.transform.localScale;
     Host.Frame();
@@ -239,7 +239,7 @@ public class GameTests {
   [Fact]
   public void aTapOnTheSlotOfAPulsingItemBurstsItsMatches() {
     click(named("Classic button"));
-    MatchableObject pulsing = pulsingStoredItem();
+    MatchableObject pulsing = storedItemWhere(count => count > 0);
     GameObject[] matches = tagged("matchable").Where(o => spriteOf(o) == spriteOf(pulsing.gameObject)).ToArray();
     click(game.storageGridArray[pulsing.storedInSlotNo]);
     Assert.All(matches, m => Assert.Equal("superMatched", m.tag));
@@ -250,12 +250,7 @@ public class GameTests {
   [Fact]
   public void aTapOnAnEmptySlotOrOnAStoredItemWithNoMatchOnScreenDoesNothing() {
     click(named("Classic button"));
-    GameObject stored = null;
-    while (!stored) {
-      matchPair();
-      Host.Wait(.6f);
-      stored = game.listOfMatchesMade.FirstOrDefault(m => m.GetComponent<MatchableObject>().PossibleSupermatchCount == 0);
-    }
+    GameObject stored = storedItemWhere(count => count == 0).gameObject;
     click(game.storageGridArray[game.listOfMatchesMade.Count]);
     click(game.storageGridArray[game.listOfMatchesMade.IndexOf(stored)]);
     Assert.Empty(tagged("superMatched"));
