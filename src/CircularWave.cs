@@ -123,7 +123,7 @@ public class CircularWave : MonoBehaviour {
       // Spawned at z = -25 and tagged incoming by setUp, so each item zooms into place before it
       // can be clicked.
       GameObject newGameObject = new GameObject("Wave "+gameLoop.storageGridFillCount+" no "+(i+initialOffset)+" of "+numberInThisCircle);
-      MatchableObject thisMatchableObject = newGameObject.AddComponent<MatchableObject>() as MatchableObject;
+      MatchableObject thisMatchableObject = newGameObject.AddComponent<MatchableObject>();
       thisMatchableObject.setUp(randomSpriteBag[(initialOffset+i)]);
 
       float innerSpawnX = 0; 

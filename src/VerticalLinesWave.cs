@@ -187,7 +187,7 @@ public class VerticalLinesWave : MonoBehaviour {
 			GameObject thisObject;
 			thisObject = new GameObject("Wave "+ gameLoop.storageGridFillCount + " no " + (i + initialOffset));
 			var matchableObject = thisObject.AddComponent<MatchableObject>();
-			matchableObject.setUp((Sprite)randomSpriteBag[i+initialOffset]);
+			matchableObject.setUp(randomSpriteBag[i+initialOffset]);
 
 			float x = 0f, y = 0f;
 
