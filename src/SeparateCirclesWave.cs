@@ -44,7 +44,6 @@ public class SeparateCirclesWave : MonoBehaviour {
 		} else if (!hasExploded) {		//Movement
 
 			int counter = 0;
-			counter = 0;
 			for (; counter < arrThisWave.Count(); counter++) {
 				GameObject thisGameObject = arrThisWave[counter];
 				if (thisGameObject != null && thisGameObject.tag == "matchable") {

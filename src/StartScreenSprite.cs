@@ -39,10 +39,8 @@ public class StartScreenSprite : MonoBehaviour {
     transform.localScale = new Vector3(somescale, somescale, somescale);
     speed = 5;
 
-    float theta;
-    theta = angle;
-    // 0.0174532925 converts degrees to radians, so 90 degrees gives (1, 0, 0).
-    movementVector = new Vector3(Mathf.Sin((0.0174532925f) * theta), Mathf.Cos((0.0174532925f) * theta), 0).normalized;
+    // 90 degrees gives (1, 0, 0).
+    movementVector = new Vector3(Mathf.Sin(Mathf.Deg2Rad * angle), Mathf.Cos(Mathf.Deg2Rad * angle), 0).normalized;
   }
 
   public void startZoom() {
