@@ -42,21 +42,21 @@ public class VerticalLinesWave : MonoBehaviour {
 			Destroy (this);
 		} else if (!hasExploded) {		//Movement
 
-			// counter2 counts every array slot, before the null check, and is 1-based, so an item that
+			// counter counts every array slot, before the null check, and is 1-based, so an item that
 			// leaves the wave does not move the others into another line.
-			int counter2 = 0;
+			int counter = 0;
 			foreach(GameObject thisGameObject in arrThisWave) {
-				counter2++;
+				counter++;
 				if (thisGameObject != null && thisGameObject.tag == "matchable") {
-					if (counter2 <= numberPerLine[0]){
+					if (counter <= numberPerLine[0]){
 						thisGameObject.transform.position += new Vector3 (0, speed * Time.deltaTime, 0);
-					} else if (counter2 >= numberPerLine[0] && counter2 < numberPerLine[0]+numberPerLine[1]) {
+					} else if (counter >= numberPerLine[0] && counter < numberPerLine[0]+numberPerLine[1]) {
 						thisGameObject.transform.position -= new Vector3 (0, speed * Time.deltaTime, 0);
-					} else if (counter2 >= numberPerLine[0]+numberPerLine[1] && counter2 <= numberPerLine[0]+numberPerLine[1]+numberPerLine[2]){
+					} else if (counter >= numberPerLine[0]+numberPerLine[1] && counter <= numberPerLine[0]+numberPerLine[1]+numberPerLine[2]){
 						thisGameObject.transform.position -= new Vector3 (0, speed * Time.deltaTime, 0);
-					} else if (counter2 >= numberPerLine[0]+numberPerLine[1]+numberPerLine[2] && counter2 <= numberPerLine[0]+numberPerLine[1]+numberPerLine[2]+numberPerLine[3]){
+					} else if (counter >= numberPerLine[0]+numberPerLine[1]+numberPerLine[2] && counter <= numberPerLine[0]+numberPerLine[1]+numberPerLine[2]+numberPerLine[3]){
 						thisGameObject.transform.position += new Vector3 (0, speed * Time.deltaTime, 0);
-					} else if (counter2 >= numberPerLine[0]+numberPerLine[1]+numberPerLine[2]+numberPerLine[3] && counter2 <= numberPerLine[0]+numberPerLine[1]+numberPerLine[2]+numberPerLine[3]+numberPerLine[4]){
+					} else if (counter >= numberPerLine[0]+numberPerLine[1]+numberPerLine[2]+numberPerLine[3] && counter <= numberPerLine[0]+numberPerLine[1]+numberPerLine[2]+numberPerLine[3]+numberPerLine[4]){
 						thisGameObject.transform.position += new Vector3 (0, speed * Time.deltaTime, 0);
 					} else {
 						thisGameObject.transform.position -= new Vector3 (0, speed * Time.deltaTime, 0);
@@ -71,7 +71,7 @@ public class VerticalLinesWave : MonoBehaviour {
 					}
 
 					//Rotate
-					thisGameObject.transform.Rotate(new Vector3(0,0,rotationSpeeds[counter2-1] * Time.deltaTime));
+					thisGameObject.transform.Rotate(new Vector3(0,0,rotationSpeeds[counter-1] * Time.deltaTime));
 				
 				}
 				
