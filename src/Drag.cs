@@ -88,9 +88,9 @@ class Drag : MonoBehaviour
 			}
 			
 			// Lower bound sits (slots-5.1) item heights below: 10 slots, height 1 gives 4.9.
-			if(rayPoint.y < ((dragBoundYPos) - ((gameLoop.numberOfSlotsInThisLevel-5.1f)*gameLoop.storageItemHeight))) 
+			if(rayPoint.y < dragBoundYPos - ((gameLoop.numberOfSlotsInThisLevel-5.1f)*gameLoop.storageItemHeight)) 
 			{
-				rayPoint.y = ((dragBoundYPos) - ((gameLoop.numberOfSlotsInThisLevel-5.1f)*gameLoop.storageItemHeight));
+				rayPoint.y = dragBoundYPos - ((gameLoop.numberOfSlotsInThisLevel-5.1f)*gameLoop.storageItemHeight);
 			}
 			
 			
